@@ -1,0 +1,55 @@
+namespace Demo_ADC.GALREVIA.Model.adc_lib
+{
+	public interface IAdcParameters
+	{
+        /// <summary>
+        /// Raw captured samples that the spectral figures below are computed from.
+        /// </summary>
+        double[] DATA { get; set; }
+
+        /// <summary>
+        /// Converter resolution in bits, the full-scale reference for the FS figures.
+        /// </summary>
+        int Nbit { get; set; }
+        int Edc { get; set; }
+        int Esig { get; set; }
+        int Eharm { get; set; }
+        int Nharms { get; set; }
+        bool CarrierDetect { get; set; }
+
+
+        double Fin { get; set; }
+        double[] Fin_nyquist { get; set; }
+        double Fs { get; set; }
+        double Fref { get; set; }
+        double Fdiv { get; set; }
+        bool SpectralComponent { get; set; }
+
+        double[] Spectrum { get; }
+        double[] Spectrum1 { get; }
+
+        /// <summary>
+        /// Read-only results; these are outputs of the analysis and are never set by callers.
+        /// </summary>
+        double SIGamp_db { get; }
+        double SNDR { get; }
+        double ENOB { get; }
+        double SFDR { get; }
+        double SFDRFS { get; }
+        double THD { get; }
+        double SNR { get; }
+        double SNRFS { get; }
+        double SNDRFS { get; }
+
+        int[] h_position { get; }
+        double[] h_dBc { get; }
+        double h_dBc_2 { get; }
+        double h_dBc_3 { get; }
+        double otherspur_dBc { get; }
+
+        /// <summary>
+        /// Returns n points of a test sine at frequency fin sampled at fs.
+        /// </summary>
+        double[] GetSinus(int n, double fs, double fin);
+    }
+}

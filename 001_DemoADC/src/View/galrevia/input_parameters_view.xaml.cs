@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Demo_ADC.View.galrevia
+{
+    /// <summary>
+    /// Interaction logic for input_parameters_view.xaml
+    /// </summary>
+    public partial class input_parameters_view : UserControl
+    {
+        public input_parameters_view()
+        {
+            // Loads the XAML layout defined for this control.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+namespace lib5101NV035_evb.commands
+{
+    public class StopDataADC : Command
+    {
+        /// <summary>
+        /// Opcode 0x03 ends the sample stream started by the read commands.
+        /// </summary>
+        public StopDataADC(ICommunication io) : base(io)
+        {
+            var payload = new byte[1];
+            payload[0] = 0x03;
+            setPayload(payload);
+        }
+
+        public override object execute()
+        {
+            return send();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace lib5101NV035_evb.commands
+{
+    public class StopDataSDDE : Command
+    {
+        /// <summary>
+        /// Opcode 0x06 ends the serial diagnostic stream.
+        /// </summary>
+        public StopDataSDDE(ICommunication io) : base(io)
+        {
+            var payload = new byte[1];
+            payload[0] = 0x06;
+            
+            setPayload(payload);
+        }
+
+        public override object execute()
+        {
+            return send();
+        }
+    }
+}
