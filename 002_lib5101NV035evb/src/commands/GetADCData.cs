@@ -68,7 +68,7 @@ namespace lib5101NV035_evb.commands
         /// Returns only the words read before the first non-cancel failure; on a failed send it
         /// returns an empty array.
         /// </summary>
-        public override object execute()
+        public override dynamic execute()
         {
             uint[] res = new uint[0];
             int rcount = 0;

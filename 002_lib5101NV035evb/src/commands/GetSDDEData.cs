@@ -32,7 +32,7 @@ namespace lib5101NV035_evb.commands
             setPayload(payload);
         }
 
-        public override object execute()
+        public override dynamic execute()
         {
             byte[] res = new byte[0];
             if (send())

@@ -34,7 +34,7 @@ namespace lib5101NV035_evb.commands
             return true;
         }
 
-        public override object execute()
+        public override dynamic execute()
         {
             if (send())
             {

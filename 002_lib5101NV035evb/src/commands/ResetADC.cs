@@ -16,7 +16,7 @@ namespace lib5101NV035_evb.commands
             setPayload(payload);
         }
 
-        public override object execute()
+        public override dynamic execute()
         {
             // Returns only whether the command was sent.
             return send();

@@ -13,7 +13,7 @@ namespace lib5101NV035_evb.commands
             setPayload(payload);
         }
 
-        public override object execute()
+        public override dynamic execute()
         {
             return send();
         }

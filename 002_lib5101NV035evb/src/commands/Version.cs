@@ -16,7 +16,7 @@ namespace lib5101NV035_evb.commands
         /// Returns the third byte of the three-byte reply as decimal text, or "0" when sending
         /// failed.
         /// </summary>
-        public override object execute()
+        public override dynamic execute()
         {
             bool res = send();
             byte data = 0x0;

@@ -4,19 +4,19 @@ namespace lib5101NV035_evb.registers.rw
     /// Register at address 0xE: five single-bit flags in bits 20..16, ID in bits 15..8 and TRES in
     /// bits 7..0.
     /// </summary>
-    public class TRM3 : RW
+    public class TRM3 : ReadWriteRegister
     {
-        public int REFO { get { return get(_refo); } set { set(value, _refo); } }
-        public int IRFO { get { return get(_irfo); } set { set(value, _irfo); } }
-        public int CLKO { get { return get(_cklo); } set { set(value, _cklo); } }
-        public int INTO { get { return get(_into); } set { set(value, _into); } }
-        public int SDDE { get { return get(_sdde); } set { set(value, _sdde); } }
+        public int REFO { get { return GetBits(_refo); } set { SetBits(value, _refo); } }
+        public int IRFO { get { return GetBits(_irfo); } set { SetBits(value, _irfo); } }
+        public int CLKO { get { return GetBits(_cklo); } set { SetBits(value, _cklo); } }
+        public int INTO { get { return GetBits(_into); } set { SetBits(value, _into); } }
+        public int SDDE { get { return GetBits(_sdde); } set { SetBits(value, _sdde); } }
         /// <summary>
         /// Values above 0xFF are dropped silently, so the 8-bit field never spills into the bits
         /// above it; the old value is kept.
         /// </summary>
-        public int ID   { get { return get(_id); } set { if (value > 0xFF) return;  set(value, _id); } }
-        public int TRES { get { return get(_tres); } set { if (value > 0xFF) return;  set(value, _tres); } }
+        public int ID   { get { return GetBits(_id); } set { if (value > 0xFF) return;  SetBits(value, _id); } }
+        public int TRES { get { return GetBits(_tres); } set { if (value > 0xFF) return;  SetBits(value, _tres); } }
 
         private field _refo = new field(20);
         private field _irfo = new field(19);
