@@ -175,6 +175,8 @@ namespace Demo_ADC.WindowEngine {
     private void Window_Closing(object sender, CancelEventArgs e) {
       var wnd = (Window)sender;
       var fpath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Demo ADC\\res\\"; // Путь к файлу
+      if (!Directory.Exists(fpath))
+        Directory.CreateDirectory(fpath);
 
       // Replaces the whole file on every close.
       var rw = new ResourceWriter(fpath + wnd.Title + ".resx");

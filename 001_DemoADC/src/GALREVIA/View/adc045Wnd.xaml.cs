@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Demo_ADC.Common.MVVM.ViewModels;
 using Demo_ADC.GALREVIA.ViewModel;
-using Demo_ADC.GALREVIA.Model.Primitives.digits;
 
 namespace Demo_ADC.GALREVIA.View
 {

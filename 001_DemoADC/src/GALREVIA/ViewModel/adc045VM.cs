@@ -9,14 +9,11 @@ using Demo_ADC.WindowEngine;
 using Demo_ADC.GALREVIA.Model.adc_lib;
 using Demo_ADC.GALREVIA.Model.registers.service;
 
-using LibNV;
 
-using Demo_ADC.GALREVIA.Model.Primitives.digits;
 using Demo_ADC.GALREVIA.Model.IO;
 using Demo_ADC.GALREVIA.registers;
 using Demo_ADC.Common.Loggers;
 using Demo_ADC.Model.storage;
-using Demo_ADC.Model.primitives.digits;
 
 namespace Demo_ADC.GALREVIA.ViewModel {
     /// <summary>

@@ -1,5 +1,3 @@
-using Demo_ADC.GALREVIA.Model.Primitives;
-using Demo_ADC.GALREVIA.Model.Primitives.digits;
 
 namespace Demo_ADC.GALREVIA.registers
 {

@@ -1,6 +1,4 @@
 using Demo_ADC.GALREVIA.Model.IO;
-using Demo_ADC.GALREVIA.Model.Primitives;
-using Demo_ADC.GALREVIA.Model.Primitives.digits;
 
 namespace Demo_ADC.GALREVIA.registers
 {

@@ -1,5 +1,4 @@
 using Demo_ADC.GALREVIA.Model.adc_lib;
-using LibNV;
 using System;
 using System.Globalization;
 using System.IO;

@@ -262,9 +262,9 @@ namespace Demo_ADC.SOLMENIX.ViewModel
         #endregion
 
         #region registers
-        public COM com { get; private set; }
+        public CommunicationRegister com { get; private set; }
         public STAT stat { get; private set; }
-        public CFG cfg { get; private set; }
+        public ConfigRegister cfg { get; private set; }
         public DAT1 dat1 { get; private set; }
         public DAT2 dat2 { get; private set; }
         public DAT3 dat3 { get; private set; }
@@ -278,11 +278,11 @@ namespace Demo_ADC.SOLMENIX.ViewModel
 
         private void initRegs(ICommunication io)
         {
-            com = new COM(io);
+            com = new CommunicationRegister(io);
             regs.Add(com);
             stat = new STAT(io);
             regs.Add(stat);
-            cfg = new CFG(io);
+            cfg = new ConfigRegister(io);
             regs.Add(cfg);
             dat1 = new DAT1(io);
             regs.Add(dat1);
@@ -316,10 +316,10 @@ namespace Demo_ADC.SOLMENIX.ViewModel
         /// </summary>
         private void OnRegWrite(Register reg) {
 
-            if (reg is CFG) {
+            if (reg is ConfigRegister) {
                 adc_params.Fs = getFs();
                 // A _10FMT value of 1 selects 20-bit words; any other value means 16-bit.
-                adc_params.Nbit = cfg._10FMT == 1 ? 20 : 16;
+                adc_params.Nbit = cfg.Format10 == 1 ? 20 : 16;
             }
         }
 
@@ -549,7 +549,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 // Default configuration on connect: 20-bit format, CLKS 1 so the table rate is
                 // used as is, MDS 4, and rate code 5. Fs is refreshed to match before the write.
                 if (isConnected) {
-                    cfg._10FMT = 1;
+                    cfg.Format10 = 1;
                     cfg.REFS = 1;
                     cfg.CLKS = 1;
                     cfg.MDS = 4;
@@ -557,8 +557,8 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                     adc_params.Fs = getFs();
 
                     try { 
-                        cfg.Write();
-                        cfg.Read();
+                        cfg.Write(ADCNumber._1);
+                        cfg.Read(ADCNumber._1);
                     } catch (Exception e) {
                         ws.ShowDialog(new msgVM("Ошибка!", $"Не удалось записать регистр {cfg.Name}"));
                     }
@@ -575,7 +575,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 {
                     // Only registers that are both checked and writable count, so the warning
                     // appears even when only read-only registers are ticked.
-                    selected |= reg.IsChecked && (reg is W || reg is RW);
+                    selected |= reg.IsChecked && (reg is WriteRegister || reg is ReadWriteRegister);
                 }
 
                 if (!selected)
@@ -588,11 +588,11 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 {
                     if (reg.IsChecked)
                     {
-                        if (reg is W || reg is RW)
+                        if (reg is WriteRegister || reg is ReadWriteRegister)
                         {
                             // Registers are written in regs order, and the loop stops at the first
                             // failure, so the ones after it stay unwritten.
-                            if (!((IWritable)reg).Write())
+                            if (!((IWritable)reg).Write(ADCNumber._1))
                             {
                                 ws.ShowDialog(new msgVM("Ошибка!", $"Не удалось записать регистр {reg.Name}"));
                                 return;
@@ -609,7 +609,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
 
                 foreach (Register reg in regs)
                 {
-                    selected |= reg.IsChecked && (reg is R||reg is RW);
+                    selected |= reg.IsChecked && (reg is ReadRegister||reg is ReadWriteRegister);
                 }
 
                 if (!selected)
@@ -622,12 +622,12 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 {
                     if (reg.IsChecked)
                     {
-                        if (reg is R || reg is RW)
+                        if (reg is ReadRegister || reg is ReadWriteRegister)
                         {
 
                             // Registers are read in regs order, and the loop stops at the first
                             // failure, so the ones after it keep their old values.
-                            if (!((IReadable)reg).Read())
+                            if (!((IReadable)reg).Read(ADCNumber._1))
                             {
                                 ws.ShowDialog(new msgVM("Ошибка!", $"Не удалось прочитать регистр {reg.Name}"));
                                 return;
@@ -650,7 +650,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 UInt32[] data = new UInt32[WordsNumber];
                 cts = new CancellationTokenSource();
 
-                WordLength wl = adc_params.Nbit == 16 ? WordLength.WordLength16 : WordLength.WordLength20;
+                WordLength wl = adc_params.Nbit == 16 ? WordLength._16bit : WordLength._24bit;
 
 
                 progressVM progress = new progressVM("Чтение данных...");
@@ -662,7 +662,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 {
                     await Task.Run(() =>
                     {
-                        GetADCData getADCData = new GetADCData(io, (UInt32)WordsNumber, wl, (ChNumber)ChannelNum,ADCNumber.ADC_0,cts.Token);
+                        GetADCData getADCData = new GetADCData(io, (UInt32)WordsNumber, wl, (ChNumber)ChannelNum,ADCNumber._1,cts.Token);
 
                         data = getADCData.execute();
                     });
@@ -732,7 +732,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 // StoreWordsNum * 8 words are captured, one block of StoreWordsNum for each of the
                 // 8 channels; saver.save splits them into 8 columns.
                 UInt32[] data = new UInt32[StoreWordsNum * 8 ];
-                WordLength wl = adc_params.Nbit == 16 ? WordLength.WordLength16 : WordLength.WordLength20;
+                WordLength wl = adc_params.Nbit == 16 ? WordLength._16bit : WordLength._24bit;
 
                 progressVM progress = new progressVM("Сохранение данных всех каналов...");
 
@@ -742,7 +742,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                 {
                     await Task.Run(() =>
                     {
-                        GetADCData getADCData = new GetAllChADCData(io, (UInt32)(StoreWordsNum*8), wl, ADCNumber.ADC_0);                        
+                        GetADCData getADCData = new GetAllChADCData(io, (UInt32)(StoreWordsNum*8), wl, ADCNumber._1);                        
                         data = getADCData.execute();
 
                         saver.save(data, 8,"all_data.csv");

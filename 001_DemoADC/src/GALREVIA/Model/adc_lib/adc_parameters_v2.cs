@@ -23,7 +23,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// Данные АЦП в формате offset binary
         /// </summary>
         double[] data;
-        public double[] DATA
+        public virtual double[] DATA
         {
             set
             {
@@ -225,7 +225,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// Частота опорного осциллятора. МГц
         /// </summary>
         double fref;
-        public double Fref
+        public virtual double Fref
         {
             set
             {
@@ -579,7 +579,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <param name="nbit">Разрядность АЦП</param>
         /// <param name="spectrum1">Спектр с учетом исключения нулевого бина</param>
         /// <returns></returns>
-        double[] getSpectrum(double[] data,int nbit,out double[] spectrum1)
+        protected double[] getSpectrum(double[] data,int nbit,out double[] spectrum1)
         {
             int N = data.Length;
             // An odd sample count throws AdcParametersException, which escapes the DATA setter.
@@ -636,7 +636,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// </summary>
         /// <param name="spectrum"></param>
         /// <returns></returns>
-        double getFreqOfMax(double[] spectrum)
+        protected double getFreqOfMax(double[] spectrum)
         {
             double max = spectrum.Max();
             int index = Array.IndexOf(spectrum, max);
@@ -649,7 +649,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// </summary>
         /// <param name="fin">Входная частота</param>
         /// <returns></returns>
-        double[] getNyquistCarriers(double fin)
+        protected virtual double[] getNyquistCarriers(double fin)
         {
             double[] sin_nyq = new double[nyquist_zone_number];
             for (int i = 1; i <= sin_nyq.Length; i++)
@@ -672,7 +672,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
             sigval = spectrum1.Max();
             return 20 * Math.Log10(2.0 * sigval);
         }
-        double getSIGamp(double rmssig)
+        protected double getSIGamp(double rmssig)
         {
             return 20 * Math.Log10(rmssig);
         }
@@ -681,7 +681,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// </summary>
         /// <param name="spectrum1">Спектр</param>
         /// <returns></returns>
-        double getRMSsig(double[] spectrum1)
+        protected double getRMSsig(double[] spectrum1)
         {
             double max = spectrum1.Max();
             int index = Array.IndexOf(spectrum1, max);
@@ -704,7 +704,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// Расчет RMS шума
         /// </summary>
         /// <returns>RMS шума</returns>
-        double getRMSnoise(double[] spectrum1,out double spurval)
+        protected double getRMSnoise(double[] spectrum1,out double spurval)
         {
             // Changes the caller's array by setting the ±Esig bins around the peak to 0, and later
             // steps in DATA rely on that. The remaining sum still includes harmonics and spurs, so
@@ -755,7 +755,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <param name="RMSsig"></param>
         /// <param name="RMSnoise"></param>
         /// <returns></returns>
-        double getSNDR(double RMSsig, double RMSnoise)
+        protected double getSNDR(double RMSsig, double RMSnoise)
         {
             return 20.0 * Math.Log10(RMSsig / RMSnoise);
         }
@@ -764,7 +764,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// </summary>
         /// <param name="sndr"></param>
         /// <returns></returns>
-        double getENOB(double sndr)
+        protected double getENOB(double sndr)
         {
             // Example: SNDR 74 dB gives (74-1.76)/6.02 ≈ 12.0 bits.
             return (sndr - 1.76) / 6.02;
@@ -775,7 +775,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <param name="sigamp"></param>
         /// <param name="rmsspur"></param>
         /// <returns></returns>
-        double getSFDR(double sigamp, double rmsspur)
+        protected double getSFDR(double sigamp, double rmsspur)
         {
             // Example: a signal at -1 dBFS and a spur at -80 dBFS give 79 dBc.
             return sigamp - 20 * System.Math.Log10(rmsspur);
@@ -785,7 +785,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// </summary>
         /// <param name="rmsspur"></param>
         /// <returns></returns>
-        double getSFDRFS(double rmsspur)
+        protected double getSFDRFS(double rmsspur)
         {
             // The same spur measured against full scale: a spur at -80 dBFS gives 80.
             return (-20.0)*System.Math.Log10(rmsspur);
@@ -796,7 +796,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <param name="spectrum1"></param>
         /// <param name="RMSsig"></param>
         /// <returns></returns>
-        double getSNR(double[] spectrum1, double RMSsig)
+        protected double getSNR(double[] spectrum1, double RMSsig)
         {
             // Called after the signal and harmonic bins were cleared, so this sum is noise only.
             double sum = 0.0;
@@ -821,7 +821,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <param name="h_dBFS"></param>
         /// <param name="rms_harm"></param>
         /// <returns></returns>
-        double[] getRMSHarm(double fin, double fs, double[] spectrum1, int esig, int nharms, int eharm, out double otherspur_dBFS, out int[] h_position, out double[] h_dBFS, out double[] rms_harm)
+        protected virtual double[] getRMSHarm(double fin, double fs, double[] spectrum1, int esig, int nharms, int eharm, out double otherspur_dBFS, out int[] h_position, out double[] h_dBFS, out double[] rms_harm)
         {
             // Stays 0 unless nharms is at least 4, because it is set only when i reaches 3.
             otherspur_dBFS = 0.0;
@@ -845,12 +845,15 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
             {
                 double h = harm[i];
                 // Folds the harmonic back below fs/2 by reflecting it about fs. Example: fin 30,
-                // fs 80, 3rd harmonic 90 → |90-80| = 10.
+                // fs 80, 3rd harmonic 90 → |90-80| = 10. The loop stops once the zone stops
+                // changing, so a harmonic on fs/2 stays there.
                 int z = (int)(h / (fs / 2.0));
+                int z0 = 0;
 
-                while (z > 0)
+                while (z > 0 && z != z0)
                 {
                     h = System.Math.Abs(h - fs);
+                    z0 = z;
                     z = (int)(h / (fs / 2.0));
                 }
                 // binsize is fs/N, so this is the nearest bin to the folded frequency.
@@ -901,7 +904,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <param name="RMSsig"></param>
         /// <param name="rms_harm"></param>
         /// <returns></returns>
-        double getTHD(double RMSsig, double[] rms_harm)
+        protected double getTHD(double RMSsig, double[] rms_harm)
         {
             double sum = 0.0;
             // Starts at 1 because index 0 is never filled. The ratio is signal over harmonics, so

@@ -1,3 +1,4 @@
+using Demo_ADC.GALREVIA.Model.adc_lib;
 using MathNet.Numerics;
 using MathNet.Numerics.Interpolation;
 using MathNet.Numerics.Statistics;
@@ -10,7 +11,7 @@ namespace Demo_ADC.SOLMENIX.Model.adc_lib
     /// Computes the spectrum and dynamic figures for a loaded record; every figure is recalculated
     /// whenever DATA is assigned.
     /// </summary>
-    public class solmenix_adc_lib : adc_lib_v2, ISigmaDeltaAdcParameters
+    public class solmenix_adc_lib : adc_lib_v2, IAdcParameters, ISigmaDeltaAdcParameters
     {
         private double[] data;
         private double fref;

@@ -4,12 +4,12 @@ using Demo_ADC.GALREVIA.Model.IO;
 namespace Demo_ADC.GALREVIA.Model.registers.service
 {
     /// <summary>
-    /// Register at REGISTER_55, zeroed and preselected so read and write act on it without user
+    /// Register at address 0x55, zeroed and preselected so read and write act on it without user
     /// selection.
     /// </summary>
     class _55 : Register
     {
-        public _55(ICommunicator io) : base(Address.REGISTER_55, io)
+        public _55(ICommunicator io) : base(Address._55, io)
         {
             load(0);
             IsSelected = true;
