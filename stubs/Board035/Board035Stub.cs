@@ -15,6 +15,7 @@ namespace Board035
         private static readonly byte[] preamble = { 0x45, 0x67, 0x89 };
         private static readonly byte[] postamble = { 0xCD, 0xEF, 0x12 };
         private const int O_RDWR = 2, O_NOCTTY = 0x100;
+        private const int rateWords = 16384;
 
         /// <summary>
         /// Path that the library opens: the link, when one was asked for, else the slave itself.
@@ -27,7 +28,6 @@ namespace Board035
         /// </summary>
         public double Level { get; set; } = 0.9;
         public byte Version { get; set; } = 3;
-        public int RateWords { get; set; } = 16384;
         /// <summary>
         /// Divider of the last clock source toggle (0x09), -1 before any.
         /// </summary>
@@ -51,7 +51,7 @@ namespace Board035
             PortName = name;
             if (linkPath != null)
             {
-                if (File.Exists(linkPath) || Directory.Exists(linkPath)) File.Delete(linkPath);
+                File.Delete(linkPath);
                 File.CreateSymbolicLink(linkPath, name);
                 PortName = link = linkPath;
             }
@@ -152,8 +152,8 @@ namespace Board035
                     send(true, sdde((int)word(pl, 1) + 5));
                     break;
                 case 0x04:
-                    var cnt = new byte[RateWords * 4];
-                    for (int i = 0; i < RateWords; i++)
+                    var cnt = new byte[rateWords * 4];
+                    for (int i = 0; i < rateWords; i++)
                     {
                         int v = i + 1;
                         cnt[4 * i] = (byte)(v >> 24); cnt[4 * i + 1] = (byte)(v >> 16);

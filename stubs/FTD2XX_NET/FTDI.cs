@@ -12,7 +12,6 @@ namespace FTD2XX_NET
         public enum FT_STATUS
         {
             FT_OK = 0,
-            FT_INVALID_HANDLE,
             FT_DEVICE_NOT_FOUND,
             FT_DEVICE_NOT_OPENED,
             FT_IO_ERROR
@@ -20,14 +19,12 @@ namespace FTD2XX_NET
 
         public class FT_FLOW_CONTROL
         {
-            public const UInt16 FT_FLOW_NONE = 0x0000;
             public const UInt16 FT_FLOW_RTS_CTS = 0x0100;
         }
 
         public class FT_PURGE
         {
             public const UInt32 FT_PURGE_RX = 0x01;
-            public const UInt32 FT_PURGE_TX = 0x02;
         }
 
         public class FT_DEVICE_INFO_NODE
