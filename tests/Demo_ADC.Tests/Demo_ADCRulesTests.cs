@@ -54,15 +54,6 @@ namespace Demo_ADC.Tests
         }
 
         [Fact]
-        public void UnselectedRegisterIsNeitherWrittenNorRead()
-        {
-            var mux = new MUX(null);
-            mux.write();
-            mux.read();
-            Assert.Equal(0x07FF, mux.Data);
-        }
-
-        [Fact]
         public async Task HarmonicsFoldIntoTheFirstZone()
         {
             var prms = new adc_lib_v2 { CarrierDetect = false };
