@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Demo_ADC.Common.MVVM.ViewModels;
 using Demo_ADC.GALREVIA.Model.adc_lib;
 using Demo_ADC.GALREVIA.registers;
 using Demo_ADC.Model.storage;
+using Demo_ADC.SOLMENIX.Model.adc_lib;
 using Xunit;
 
 namespace Demo_ADC.Tests
@@ -51,6 +53,11 @@ namespace Demo_ADC.Tests
             Assert.Equal(0x8000, or.Data);
             Assert.Equal(Address.DATA2, new DATA2(null).address);
             Assert.Equal(0xAAAA, new DATA2(null).data);
+
+            // Without a communicator a selected register keeps its data, as write sends nothing.
+            clk.IsSelected = true;
+            clk.read();
+            Assert.Equal((7 << 11) | (1 << 6) | (31 << 1) | 1, clk.Data);
         }
 
         [Fact]
@@ -62,6 +69,31 @@ namespace Demo_ADC.Tests
             var update = Task.Run(() => prms.DATA = data);
             Assert.Same(update, await Task.WhenAny(update, Task.Delay(30000)));
             Assert.Equal(new[] { 0, 2048, 3072, 4096, 3072, 2048, 1024, 0 }, prms.h_position);
+
+            var lib = new adc_lib { CarrierDetect = false };
+            update = Task.Run(() => lib.DATA = data);
+            Assert.Same(update, await Task.WhenAny(update, Task.Delay(30000)));
+            Assert.Equal(new[] { 0, 2048, 3072, 4095, 3072, 2048, 1024, 0 }, lib.h_position);
+        }
+
+        [Fact]
+        public void FullScaleFiguresTakeAwayTheSignalLevel()
+        {
+            var lib = new adc_lib();
+            lib.DATA = lib.GetSinus(8192, 80, 12.5).Select(x => (x - 32767.5) / 4 + 32767.5).ToArray();
+            Assert.InRange(lib.SIGamp_db, -20, -3);
+            Assert.Equal(lib.SNRFS - lib.SNR, lib.SNDRFS - lib.SNDR, 6);
+        }
+
+        [Fact]
+        public void OtherSpurIsFoundWithThreeHarmonics()
+        {
+            foreach (var prms in new GALREVIA.Model.adc_lib.IAdcParameters[] { new adc_lib_v2(), new solmenix_adc_lib { Fs = 80 }, new adc_lib() })
+            {
+                prms.Nharms = 3;
+                prms.DATA = new adc_lib_v2().GetSinus(8192, 80, 12.5);
+                Assert.NotEqual(0, prms.otherspur_dBc);
+            }
         }
 
         [Fact]

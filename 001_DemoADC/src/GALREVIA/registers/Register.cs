@@ -127,15 +127,15 @@ namespace Demo_ADC.GALREVIA.registers
         }
 
         /// <summary>
-        /// Does nothing unless the register is selected. With no communicator, result is null and
-        /// .Value throws InvalidOperationException.
+        /// Does nothing unless the register is selected. With no communicator, Data keeps its
+        /// value, as write() sends nothing.
         /// </summary>
         public void read()
         {
             if (IsSelected == true)
             {
                 ushort? result = io?.ReadSPI((byte)address);
-                Data = result.Value;
+                Data = result ?? Data;
                 SData = ToString();
                 // A null property name notifies every property, so field properties derived from
                 // Data refresh too.

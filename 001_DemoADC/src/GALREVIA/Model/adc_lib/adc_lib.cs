@@ -59,10 +59,9 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
                 SNDR = getSNDR(rms_sig, rms_noise);
                 ENOB = getENOB(SNDR);
                 SFDR = getSFDR(sigval, spurval);
-                // SFDR relative to full scale adds the magnitude of the signal level; SNDRFS
-                // instead adds the signed level.
+                // SNDRFS takes away the signed signal level, as SNRFS does below.
                 SFDRFS = SFDR + Math.Abs(SIGamp_db);
-                SNDRFS = SNDR + SIGamp_db;
+                SNDRFS = SNDR - SIGamp_db;
                 getSFDRFS(spurval);
                 // -------HARMONICS------------------------------------------------------
                 double otherspur_dBc;
@@ -149,7 +148,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
             get => nharms;
             set
             {
-                // At least 3 is enforced because getRMSHarm uses index 3 of its loop for
+                // At least 3 is enforced because getRMSHarm needs its loop to reach index 2 for
                 // otherspur_dBc, and DATA reads h_dBc[1] and h_dBc[2].
                 if (value < 3) value = 3;
                 nharms = value;
@@ -652,12 +651,16 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
             {
                 double in_cycl_frequency = harm_freqs[i];
                 int n = (int)(in_cycl_frequency / (fs / 2));
-                while (n > 0)
+                int n0 = 0;
+                // Stops once the zone stops changing, so a harmonic on fs/2 stays there.
+                while (n > 0 && n != n0)
                 {
                     in_cycl_frequency = (Math.Abs(in_cycl_frequency - fs));
+                    n0 = n;
                     n = (int)(in_cycl_frequency / (fs / 2));
                 }
-                h_position[i] = (int)Math.Round(in_cycl_frequency / fs_spectrum);
+                // Within half a bin of fs/2 the nearest bin is the last one kept.
+                h_position[i] = Math.Min((int)Math.Round(in_cycl_frequency / fs_spectrum), spectrum1.Length - 1);
                 h_freq[i] = in_cycl_frequency;
 
                 double harm_val = 0;
@@ -679,9 +682,9 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
                 }
                 //--------------Other spur----------------
                 double db1;
-                // After the 2nd to 4th harmonics are removed, the largest remaining bin is
-                // recorded as otherspur_dBc.
-                if (i == 3)
+                // After the 2nd to 4th harmonics are removed (2nd and 3rd when Nharms is 3), the
+                // largest remaining bin is recorded as otherspur_dBc.
+                if (i == Math.Min(3, nharms - 1))
                 {
                     db1 = spectrum1.Max() * 2;
                     otherspur_dBc = 20 * Math.Log10(db1);

@@ -823,7 +823,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <returns></returns>
         protected virtual double[] getRMSHarm(double fin, double fs, double[] spectrum1, int esig, int nharms, int eharm, out double otherspur_dBFS, out int[] h_position, out double[] h_dBFS, out double[] rms_harm)
         {
-            // Stays 0 unless nharms is at least 4, because it is set only when i reaches 3.
+            // Set when i reaches 3, or at the last harmonic when nharms is 3.
             otherspur_dBFS = 0.0;
             double[] harm = new double[nharms];
             for (int i = 1; i <= harm.Length; i++)
@@ -874,10 +874,10 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
                         spectrum1[j] = 0;
                 }
                 double spur = 0;
-                // At i == 3 only the signal and the 2nd to 4th harmonics are cleared. The
-                // strongest remaining bin is reported as the other spur, measured over ±eharm
-                // bins.
-                if (i == 3)
+                // At i == 3 only the signal and the 2nd to 4th harmonics are cleared (the 2nd and
+                // 3rd when nharms is 3). The strongest remaining bin is reported as the other
+                // spur, measured over ±eharm bins.
+                if (i == System.Math.Min(3, nharms - 1))
                 {
                     spur = spectrum1.Max();
                     int spurpos = Array.IndexOf(spectrum1,spur);

@@ -220,7 +220,7 @@ namespace Demo_ADC.SOLMENIX.Model.adc_lib
 
                 // Runs after the second and third harmonics have been zeroed. Any higher harmonics
                 // are still present, so the largest remaining bin may be one of them.
-                if (i == 3)
+                if (i == 2)
                 {
                     double spurval = spectrum1.Max();
                     int nspur = Array.IndexOf(spectrum1, spurval);
