@@ -27,8 +27,8 @@ namespace Demo_ADC.WindowEngine {
     }
 
     /// <summary>
-    /// The first window opened through ShowWindow counts as the main one. Message and progress
-    /// dialogs are owned by it.
+    /// The first window opened through ShowWindow and not yet closed counts as the main one.
+    /// Message and progress dialogs are owned by it.
     /// </summary>
     private Window getMain() {
       if (windowList.Count > 0)
@@ -63,6 +63,7 @@ namespace Demo_ADC.WindowEngine {
         // A close request from the view-model goes to the first window in windowList.
         vm.onClose = WindowService_onClose;
         windowList.Add(window);
+        window.Closed += (s, e) => windowList.Remove((WindowContainer)s);
 
         // Default position when no saved bounds can be read.
         window.Top = 0;

@@ -70,13 +70,17 @@ namespace Demo_ADC.GALREVIA.ViewModel {
                 // Series[1] is the marker scatter series added second in initChart, so this needs
                 // initChart to have run first.
                 ScatterSeries s = PlotModel.Series[1] as ScatterSeries;
-                s.Points.Clear();
-                if (showMrk) {
-                    for (int i = 0; i < adc_params.Spectrum.Length; i++)
-                    {
-                        // Bin i maps to frequency i*Fs/DATA.Length; with Fs 100 and 32768 samples,
-                        // bin 1000 is about 3.05.
-                        s.Points.Add(new ScatterPoint(i * adc_params.Fs / adc_params.DATA.Length, adc_params.Spectrum[i]));
+                // The spectrum update changes the same points on a pool thread.
+                lock (PlotModel.SyncRoot)
+                {
+                    s.Points.Clear();
+                    if (showMrk) {
+                        for (int i = 0; i < adc_params.Spectrum.Length; i++)
+                        {
+                            // Bin i maps to frequency i*Fs/DATA.Length; with Fs 100 and 32768
+                            // samples, bin 1000 is about 3.05.
+                            s.Points.Add(new ScatterPoint(i * adc_params.Fs / adc_params.DATA.Length, adc_params.Spectrum[i]));
+                        }
                     }
                 }
                 PlotModel.InvalidatePlot(true);
@@ -402,9 +406,9 @@ namespace Demo_ADC.GALREVIA.ViewModel {
                 // with a fresh header line.
                 iprms.init();
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                ws.ShowDialog(new msgVM("Ошибка!", e.Message));
             }
 
             log = new ConsoleLogger();
@@ -477,26 +481,31 @@ namespace Demo_ADC.GALREVIA.ViewModel {
                 {
                     try
                     {
-                        updateX(adc_params.Spectrum.Length, adc_params.Fs);
+                        // The plot view reads the model under SyncRoot while it renders.
+                        lock (PlotModel.SyncRoot)
+                        {
+                            updateX(adc_params.Spectrum.Length, adc_params.Fs);
 
-                        updateChart(adc_params.Spectrum);
+                            updateChart(adc_params.Spectrum);
+                        }
                     }
                     catch (Exception err)
                     {
-                        Console.WriteLine("!!!");
+                        System.Windows.Application.Current.Dispatcher.Invoke(() => ws.ShowDialog(new msgVM("Ошибка!", err.Message)));
                     }
 
 
                 });
                 // Samples and spectrum are saved even when the chart update failed, because that
                 // failure is caught inside the task.
-                icsvs.save(adc_params.DATA, "samples.csv");
-                icsvs.save(adc_params.Spectrum, "spectrum.csv");
                 try
                 {
+                    icsvs.save(adc_params.DATA, "samples.csv");
+                    icsvs.save(adc_params.Spectrum, "spectrum.csv");
                     iprms.save();
                 }
-                catch {
+                catch (Exception e) {
+                    ws.ShowDialog(new msgVM("Ошибка!", e.Message));
                 }
                 
 
@@ -542,17 +551,31 @@ namespace Demo_ADC.GALREVIA.ViewModel {
 
             writeCmd = new ButtonClickCommand(() =>
             {
-                foreach (Register reg in regs)
+                try
                 {
-                    reg.write();
+                    foreach (Register reg in regs)
+                    {
+                        reg.write();
+                    }
+                }
+                catch (Exception err)
+                {
+                    ws.ShowDialog(new msgVM("Ошибка!", err.Message));
                 }
          
             });
             readCmd = new ButtonClickCommand(() =>
             {
-                foreach (Register reg in regs)
+                try
                 {
-                    reg.read();
+                    foreach (Register reg in regs)
+                    {
+                        reg.read();
+                    }
+                }
+                catch (Exception err)
+                {
+                    ws.ShowDialog(new msgVM("Ошибка!", err.Message));
                 }
                 // A null property name tells bindings that every property changed, so all register
                 // fields refresh.

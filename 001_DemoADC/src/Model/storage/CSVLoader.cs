@@ -25,8 +25,8 @@ namespace Demo_ADC.Model.storage
                 throw ex;
             }
 
-            // This only tests that the line count is even: 6 lines pass while 5 are rejected.
-            if(lines.Length%2 != 0)
+            // A line count that is not a power of two, 0 and 6 included, is rejected.
+            if(lines.Length == 0 || (lines.Length & (lines.Length - 1)) != 0)
             {
                 throw new Exception("Количвество отсчетов в файле должно быть степенью двойки");
             }

@@ -56,7 +56,7 @@ namespace Demo_ADC.Model.storage
             }
             finally
             {
-                sw.Close();
+                sw?.Close();
             }
         }
 

@@ -201,8 +201,8 @@ namespace Demo_ADC.SOLMENIX.ViewModel
             get => fclkMCU;
             set
             {
-                toggleFclk(value);
-                fclkMCU = value;
+                if (toggleFclk(value))
+                    fclkMCU = value;
                 notify("FclkMCU");
             }
         }
@@ -557,7 +557,8 @@ namespace Demo_ADC.SOLMENIX.ViewModel
                     adc_params.Fs = getFs();
 
                     try { 
-                        cfg.Write(ADCNumber._1);
+                        if (!cfg.Write(ADCNumber._1))
+                            ws.ShowDialog(new msgVM("Ошибка!", $"Не удалось записать регистр {cfg.Name}"));
                         cfg.Read(ADCNumber._1);
                     } catch (Exception e) {
                         ws.ShowDialog(new msgVM("Ошибка!", $"Не удалось записать регистр {cfg.Name}"));
@@ -1001,17 +1002,21 @@ namespace Demo_ADC.SOLMENIX.ViewModel
         #endregion
 
         /// <summary>
-        /// Errors from the clock-source command are swallowed, so the FclkMCU setter stores the new
-        /// value even when the board did not switch.
+        /// Errors from the clock-source command are shown, and the FclkMCU setter keeps the old
+        /// value when the board did not switch.
         /// </summary>
-        private void toggleFclk(bool mcu) {
+        private bool toggleFclk(bool mcu) {
             int on = mcu ? 1 : 0;
             ToggleClkSource cmd = new ToggleClkSource(io, (UInt32)on);
             try {
-                cmd.execute();
+                if (cmd.execute())
+                    return true;
+                ws.ShowDialog(new msgVM("Ошибка!", "Не удалось переключить источник тактирования"));
             }
             catch (Exception e) {
+                ws.ShowDialog(new msgVM("Ошибка!", e.Message));
             }
+            return false;
         }
         private ICSVSaver saver;
         private void OnRegRead(Register reg)

@@ -69,8 +69,9 @@ namespace Demo_ADC.GALREVIA.Model.IO
         // Подключает класс Communicator к устройству ДПА при помощи интерфейса SPI (при помощи библиотеки FTD2XX_NET)
         public void Open()
         {
-            // A second Open closes the current session first so the device can be reopened.
-            if(IsConnected == true)
+            // A second Open closes the current session first so the device can be reopened; so
+            // does an Open after one that failed once the device was opened.
+            if(IsConnected == true || device.IsOpen)
             {
                 IsConnected = false;
                 Close();
@@ -205,7 +206,10 @@ namespace Demo_ADC.GALREVIA.Model.IO
             for (int i = 0; i < chunks; i++)
             {
                 read_count = 0;
-                device.Read(rx_samples, (uint)rx_samples.Length, ref read_count);
+                var status = device.Read(rx_samples, (uint)rx_samples.Length, ref read_count);
+                // A short read counts as a failure, the same as a non-OK status.
+                if (status != FTDI.FT_STATUS.FT_OK || read_count < rx_samples.Length)
+                    throw new CommunicatorException("Не удалось прочесть данные");
 
                 for (int k = 0; k < rx_samples.Length / 3; k++)
                 {

@@ -10,11 +10,11 @@ namespace Demo_ADC.Common.MVVM.Views.custom
     {
         protected override void OnPreviewTextInput(TextCompositionEventArgs e)
         {
-            // A minus passes only into an empty box or at caret position 0, and it returns before
-            // the digit check.
+            // A minus passes only into an empty box or at caret position 0 where no minus stands
+            // unselected, and it returns before the digit check.
             if (e.Text.Equals("-"))
             {
-                if (this.Text.Length == 0 || this.CaretIndex == 0)
+                if (this.Text.Length == 0 || this.CaretIndex == 0 && (this.SelectionLength > 0 || !this.Text.StartsWith("-")))
                 { e.Handled = false; return; }
             }
             if (!regex.IsMatch(e.Text))
