@@ -73,7 +73,8 @@ namespace lib5101NV035_evb
         public bool open(string _name)
         {
             // 115200 baud, 8 data bits, no parity, one stop bit. read() replaces this 100 ms
-            // timeout on each call.
+            // timeout on each call. A port opened before is closed first.
+            port?.Close();
             port = new SerialPort(_name, 115200, Parity.None, 8, StopBits.One);
             port.ReadTimeout = 100;
             var res = false;

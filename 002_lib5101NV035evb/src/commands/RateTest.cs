@@ -22,7 +22,7 @@ namespace lib5101NV035_evb.commands
         /// </summary>
         bool checkData(byte[] data, int length)
         {
-            if (length == 0)  return false;
+            if (length <= 0)  return false;
             int llen = length / 4;
             int val = 1;
             for (int i = 0; i < llen; i++)
