@@ -1011,11 +1011,10 @@ namespace Demo_ADC.SOLMENIX.ViewModel
             try {
                 if (cmd.execute())
                     return true;
-                ws.ShowDialog(new msgVM("Ошибка!", "Не удалось переключить источник тактирования"));
             }
             catch (Exception e) {
-                ws.ShowDialog(new msgVM("Ошибка!", e.Message));
             }
+            ws.ShowDialog(new msgVM("Ошибка!", "Не удалось переключить источник тактирования"));
             return false;
         }
         private ICSVSaver saver;
