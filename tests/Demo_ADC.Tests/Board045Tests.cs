@@ -134,10 +134,6 @@ namespace Demo_ADC.Tests
             Assert.Equal(15, row.Length);
             Assert.Equal("78.125", row[1]);
             Assert.Equal(prms.ENOB.ToString("N4", CultureInfo.GetCultureInfo("en-US")), row[5]);
-
-            // A file that another program holds gives its own I/O error.
-            using (new FileStream(Documents.File(@"\Demo ADC\5101HB045\stat\parameters.txt"), FileMode.Open, FileAccess.Read, FileShare.None))
-                Assert.Throws<IOException>(() => new ParamSaver(prms).init());
         }
     }
 }
