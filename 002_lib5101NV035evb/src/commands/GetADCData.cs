@@ -26,7 +26,7 @@ namespace lib5101NV035_evb.commands
             // Layout: opcode 0x02, word count big-endian in bytes 1..4, then word length, channel
             // and converter number.
             var payload = new byte[8];
-            payload[0] = 0x02;
+            payload[0] = (byte)Codes.get_adc_data;
             payload[1] = (byte)(wordsnum >> 24);
             payload[2] = (byte)(wordsnum >> 16);
             payload[3] = (byte)(wordsnum >> 8);

@@ -11,7 +11,7 @@ namespace lib5101NV035_evb.commands
         {
             // Seven bytes: no channel byte, converter number sits at index 6.
             var payload = new byte[7];
-            payload[0] = 0x08;
+            payload[0] = (byte)Codes.get_all_ch_data;
             payload[1] = (byte)(wordsnum >> 24);
             payload[2] = (byte)(wordsnum >> 16);
             payload[3] = (byte)(wordsnum >> 8);

@@ -19,7 +19,7 @@ namespace lib5101NV035_evb.commands
             ADCNumber adcnumber) : base(io)
         {
             var payload = new byte[8];
-            payload[0] = 0x05;
+            payload[0] = (byte)Codes.get_sdde_data;
             payload[1] = (byte)(bytesnum >> 24);
             payload[2] = (byte)(bytesnum >> 16);
             payload[3] = (byte)(bytesnum >> 8);

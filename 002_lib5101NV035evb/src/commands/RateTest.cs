@@ -12,7 +12,7 @@ namespace lib5101NV035_evb.commands
         public RateTest(ICommunication io) : base(io)
         {
             var payload = new byte[1];
-            payload[0] = 0x04;
+            payload[0] = (byte)Codes.rate_test;
             setPayload(payload);
         }
 

@@ -12,7 +12,7 @@ namespace lib5101NV035_evb.commands
         public ResetADC(ICommunication io, ADCNumber num) : base(io)
         {
             var payload = new byte[1];
-            payload[0] = 0x01;
+            payload[0] = (byte)Codes.reset_adc;
             setPayload(payload);
         }
 

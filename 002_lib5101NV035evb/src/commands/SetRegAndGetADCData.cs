@@ -12,7 +12,7 @@ namespace lib5101NV035_evb.commands
             // Bytes 8 and 9..12 add the register address, cut to one byte, and the 32-bit value,
             // big-endian.
             var payload = new byte[13];
-            payload[0] = 0x07;
+            payload[0] = (byte)Codes.set_reg_get_adc_data;
             payload[1] = (byte)(wordsnum >> 24);
             payload[2] = (byte)(wordsnum >> 16);
             payload[3] = (byte)(wordsnum >> 8);

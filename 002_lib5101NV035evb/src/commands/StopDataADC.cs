@@ -8,7 +8,7 @@ namespace lib5101NV035_evb.commands
         public StopDataADC(ICommunication io) : base(io)
         {
             var payload = new byte[1];
-            payload[0] = 0x03;
+            payload[0] = (byte)Codes.stop_data_adc;
             setPayload(payload);
         }
 

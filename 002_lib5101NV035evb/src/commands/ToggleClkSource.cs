@@ -8,7 +8,7 @@ namespace lib5101NV035_evb.commands
         public ToggleClkSource(ICommunication io, uint divider) : base(io)
         {
             var payload = new byte[2];
-            payload[0] = 0x09;
+            payload[0] = (byte)Codes.toggle_clk_source;
             payload[1] = (byte)divider;
             setPayload(payload);
         }

@@ -8,7 +8,7 @@ namespace lib5101NV035_evb.commands
         public Version(ICommunication io) : base(io)
         {
             var payload = new byte[1];
-            payload[0] = 0x00;
+            payload[0] = (byte)Codes.Version;
             setPayload(payload);
         }
 
