@@ -4,6 +4,7 @@ using System.Threading;
 
 using Demo_ADC.Common.Loggers;
 using Demo_ADC.Common.MVVM.ViewModels;
+using Demo_ADC.GALREVIA.registers;
 
 using FTD2XX_NET;
 
@@ -116,16 +117,16 @@ namespace Demo_ADC.GALREVIA.Model.IO
 
             // Fixed board initialization sequence. The sleeps space out the writes and the order
             // is kept as written; the last SPI word matches the R_CNTRL default.
-            writeFPGA(0x00, 0x0105);
+            writeFPGA((byte)FPGARegs.control, 0x0105);
             Thread.Sleep(10);
-            writeFPGA(0x00, 0x011A);
-            writeFPGA(0x02, 0x1e);
+            writeFPGA((byte)FPGARegs.control, 0x011A);
+            writeFPGA((byte)FPGARegs.spi_div, 0x1e);
             Thread.Sleep(10);
-            WriteSPI(0x4e, 0x800);
+            WriteSPI((byte)Address.CLK_CTRL, 0x800);
             Thread.Sleep(10);
-            WriteSPI(0x04, 0x87ff);
+            WriteSPI((byte)Address.MUX, 0x87ff);
             Thread.Sleep(10);
-            WriteSPI(0x01, 0x61c8);
+            WriteSPI((byte)Address.R_CNTRL, 0x61c8);
             Thread.Sleep(10);
             // Set only after the whole sequence succeeds; any exception leaves IsConnected false.
             IsConnected = true;
