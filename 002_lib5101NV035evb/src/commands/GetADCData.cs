@@ -56,11 +56,10 @@ namespace lib5101NV035_evb.commands
             var res = new uint[words_in_packet];
              for (int i = 0; i < res.Length; i++)
             {
-                uint w = 0x0;
                 uint b2 = (uint)((bytesPerWord == 3) ? b[3 * i] << 16 : 0);
                 uint b1 = (uint)(b[3 * i + 1]) << 8;
-                uint b0 = (uint)(b[3 * i + 2]);
-                res[i] = w | b2 | b1 | b0;
+                uint b0 = b[3 * i + 2];
+                res[i] = b2 | b1 | b0;
             }
             return res;
         }
