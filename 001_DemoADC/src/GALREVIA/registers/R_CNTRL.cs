@@ -45,7 +45,7 @@ namespace Demo_ADC.GALREVIA.registers
             get 
             { 
                 byte ofdval = get(_ofd);
-                Console.WriteLine((int)ofdval);
+                Console.WriteLine(ofdval);
                 return ofdval;
             }
             set

@@ -980,7 +980,7 @@ namespace Demo_ADC.SOLMENIX.ViewModel
             }
             // The record length in milliseconds; e.g. 2048 samples at about 1041.67 Hz span about
             // 1966 ms.
-            x.Maximum = ((double)data.Length) * (1 / fs) * 1000;
+            x.Maximum = data.Length * (1 / fs) * 1000;
             LinearAxis y = (LinearAxis)PlotModelData.Axes[1];
             // The Y range covers the full unsigned code range, 2^16 or 2^20.
             y.Maximum = Math.Pow(2, adc_params.Nbit);

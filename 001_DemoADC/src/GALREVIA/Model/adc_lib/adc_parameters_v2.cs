@@ -18,7 +18,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
         /// <summary>
         /// Номер зоны найквиста
         /// </summary>
-        const int nyquist_zone_number = 7;
+        protected const int nyquist_zone_number = 7;
         /// <summary>
         /// Данные АЦП в формате offset binary
         /// </summary>

@@ -149,7 +149,7 @@ namespace Demo_ADC.SOLMENIX.Model.adc_lib
 
         protected override double[] getNyquistCarriers(double fin)
         {
-            double[] nyquist = new double[7];
+            double[] nyquist = new double[nyquist_zone_number];
 
             for(int i = 1; i <= nyquist.Length; i++)
             {
@@ -185,7 +185,7 @@ namespace Demo_ADC.SOLMENIX.Model.adc_lib
             for (int i = 1; i < nharms; i++)
             {
                 double h = fharm[i];
-                int H = (int)(h / (fs / (double) 2));
+                int H = (int)(h / (fs / 2));
                 int H0 = 0;
                 // Folds the harmonic back into the first Nyquist zone; the loop stops once the
                 // zone index stops changing. With fs 10, a harmonic at 13 folds to 3.
@@ -195,7 +195,7 @@ namespace Demo_ADC.SOLMENIX.Model.adc_lib
                     H0 = H;
                     H = (int)(h / (fs / 2));
                 }
-                h_position[i] = (int)Math.Round((double)(h / df));
+                h_position[i] = (int)Math.Round(h / df);
                 double sum = 0;
                 for (int j = h_position[i] - eharm; j <= h_position[i] + eharm; j++)
                 {
@@ -207,7 +207,7 @@ namespace Demo_ADC.SOLMENIX.Model.adc_lib
                 }
                 // The factor 2 turns the one-sided sum of squares into a two-sided power.
                 rms_harm[i] = Math.Sqrt(2 * sum);
-                h_dBFS[i] = 20 * Math.Log10((double)rms_harm[i]) ;
+                h_dBFS[i] = 20 * Math.Log10(rms_harm[i]) ;
                 // The band zeroed here is esig wide, not eharm, so it can be wider or narrower
                 // than the band that was measured.
                 for (int j = h_position[i] - esig; j <= h_position[i] + esig; j++)
@@ -239,7 +239,7 @@ namespace Demo_ADC.SOLMENIX.Model.adc_lib
 
                     double sum_spur = arr.Sum();
                     double rms_spur = Math.Sqrt(2 * sum_spur);
-                    otherspur_dBFS = 20 * Math.Log10((double)rms_spur);
+                    otherspur_dBFS = 20 * Math.Log10(rms_spur);
                 }
             }
 
