@@ -489,18 +489,18 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
 
             MathNet.Numerics.IntegralTransforms.Fourier.Forward(inputSignal, FourierOptions.Matlab); 
             // при помощи свойств Real и Imaginary записываем полученную спектральную плотность в два отдельных массива
-            double[] FFT_re = new double[n / 2];  // Спектральная плотность действительной части исходного сигнала
-            double[] FFT_im = new double[FFT_re.Length];  // Спектральная плотность мнимой части исходного сигнала
-            for (int i = 0; i < FFT_re.Length; i++)
+            double[] FFT_db = new double[n / 2];  // Спектральная плотность исходного сигнала в дБ
+            double[] FFT_abs = new double[FFT_db.Length];  // Модуль спектральной плотности исходного сигнала
+            for (int i = 0; i < FFT_db.Length; i++)
             {
-                // Only the first n/2 bins are kept. FFT_im holds linear magnitudes and FFT_re
-                // holds dB (20*log10 of 2*magnitude), despite the names.
+                // Only the first n/2 bins are kept. FFT_abs holds linear magnitudes and FFT_db
+                // holds dB (20*log10 of 2*magnitude).
                 double tmp = (1.0 / n) * Math.Abs(Math.Sqrt((Math.Pow(inputSignal[i].Real, 2) + Math.Pow(inputSignal[i].Imaginary, 2))));
-                FFT_im[i] = tmp;
-                FFT_re[i] = 20 * Math.Log10(2 * tmp);
+                FFT_abs[i] = tmp;
+                FFT_db[i] = 20 * Math.Log10(2 * tmp);
             }
-            spectrum1 = getSpectrum1(FFT_im);
-            return FFT_re;
+            spectrum1 = getSpectrum1(FFT_abs);
+            return FFT_db;
         }
 
         private double[] getSpectrum1(double[] spec)
