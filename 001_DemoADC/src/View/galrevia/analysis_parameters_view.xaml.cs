@@ -4,11 +4,11 @@ using System.Windows.Controls;
 namespace Demo_ADC.View.galrevia
 {
     /// <summary>
-    /// Interaction logic for input_parameters_view_2.xaml
+    /// Interaction logic for analysis_parameters_view.xaml
     /// </summary>
-    public partial class input_parameters_view_2 : UserControl
+    public partial class analysis_parameters_view : UserControl
     {
-        public input_parameters_view_2()
+        public analysis_parameters_view()
         {
             // Loads the XAML layout defined for this control.
             InitializeComponent();
