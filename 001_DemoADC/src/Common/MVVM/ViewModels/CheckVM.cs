@@ -49,12 +49,10 @@ namespace Demo_ADC.Common.MVVM.ViewModels
             nextCmd = new ButtonClickCommand(() =>
             {
                 BaseVM page = null;
-                int index;
-                index = SelectedIndex;
 
                 // The index follows the order of BoardsList in init: 0 is the first board and 1
                 // the second, so reorder both together. Any other index leaves page null.
-                switch (index)
+                switch (SelectedIndex)
                 {
                     case 0:
                         page = new adc045VM();

@@ -594,8 +594,7 @@ namespace Demo_ADC.GALREVIA.Model.adc_lib
                 // the Blackman-Harris window. It also applies a fixed gain of 10^0.445, which
                 // raises every dB level by about 8.9 dB.
                 double real = (data[i] / (Math.Pow(2.0, nbit) - 1.0) * 2.0 - 1.0) * window[i]*Math.Pow(10,0.445);
-                Complex cp = new Complex(real, 0);
-                iqs[i] = cp;
+                iqs[i] = new Complex(real, 0);
             }
             // No library scaling, because the 1/N is applied per bin below.
             Fourier.Forward(iqs, FourierOptions.NoScaling);
